@@ -25,8 +25,7 @@ public class UITestMesh : MonoBehaviour {
 		int iter = (input.text.Length-1)/newlinecharnum;
 		string outstr = input.text;
 		for(int i=0;i<iter;i++){
-			// Earlier inserts shift later text by one, so the breaks drift.
-			outstr = outstr.Insert((newlinecharnum)*(i+1),"\n");
+			outstr = outstr.Insert((newlinecharnum)*(i+1)+i,"\n");
 		}
 		TM.text = outstr;
 		TM.color = new Vector4(0.0f,0.0f,0.0f,1.0f);
