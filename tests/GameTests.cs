@@ -84,7 +84,9 @@ public class GameTests {
 		Play("Start", nothing);
 		Run("wait 9.8");
 		Assert.Null(GameObject.Find("Canvas/Disconnection"));
-		Run("wait 0.3", "press Canvas/Disconnection/Reconnect", "wait 0.1");
+		Run("wait 0.3");
+		Assert.Equal("無法連線", Text("Canvas/Disconnection/Text"));
+		Run("press Canvas/Disconnection/Reconnect", "wait 0.1");
 		Assert.Equal(2, Count("scene Start"));
 		Assert.Null(GameObject.Find("Canvas/Disconnection"));
 	}
@@ -98,7 +100,8 @@ public class GameTests {
 		Run("wait 1.3");
 		float a = float.Parse(Text("Canvas/ButtonA/Percentage/Text")), b = float.Parse(Text("Canvas/ButtonB/Percentage/Text"));
 		Assert.InRange(a, 43f, 57f);
-		Assert.Equal(100f, a + b, 0.05f);
+		// Each text rounds its share to one decimal on its own, so the two may sum to 99.9 or 100.1.
+		Assert.Equal(100f, a + b, 0.11f);
 		Assert.Equal(1, Count("PlayOneShot 5"));
 		Assert.Equal(0, Count("PlayOneShot 6"));
 		Run("wait 0.5");
