@@ -153,8 +153,8 @@ public class DBController : MonoBehaviour
 
     public void requestLeaderboard()
     {
-        ADLB.LoadAd(ADLBreq);
         ADLB.Show();
+        ADLB.LoadAd(ADLBreq);
     }
 
     public GameObject getUploading()
@@ -316,7 +316,7 @@ public class DBController : MonoBehaviour
         }
         else //選next topic：進去下一題/EOG
         {
-            Option2Text.GetComponentInParent<Button>().enabled = false;
+            Option1Text.GetComponentInParent<Button>().enabled = Option2Text.GetComponentInParent<Button>().enabled = false;
             NextBtn.SetActive(true);
 
             requestLeaderboard();
@@ -487,8 +487,8 @@ public class DBController : MonoBehaviour
 
     void HandleShowResult(ShowResult result)    //放完廣告，skip會進去，秀進feedback page
     {
-        // Only a finished ad opens the feedback page. Skipped or failed ads leave the "please
-        // wait" screen in place.
+        // A finished or skipped ad opens the feedback page. A failed ad leaves the "please wait"
+        // screen in place.
         switch (result)
         {
             case ShowResult.Finished:       //結束feedback
@@ -501,7 +501,7 @@ public class DBController : MonoBehaviour
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
-                break;
+                goto case ShowResult.Finished;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
                 break;

@@ -32,14 +32,15 @@ public class verchk : MonoBehaviour {
 				splitlocalver = Application.version.Split('.');
 			}
 			// Loops over the server's parts only; the first differing part decides, so server 1.3
-			// against local 1.2.9 is outdated.
+			// against local 1.2.9 is outdated. A part the local version lacks counts as 0.
 			for(int i=0;i<splitdbver.Length;i++){
 				// int.Parse throws on a non-numeric part.
-				if(int.Parse(splitdbver[i])>int.Parse(splitlocalver[i])){
+				int localpart = i<splitlocalver.Length ? int.Parse(splitlocalver[i]) : 0;
+				if(int.Parse(splitdbver[i])>localpart){
 					same = false;
 					break;
 				}
-				if(int.Parse(splitdbver[i])<int.Parse(splitlocalver[i])){
+				if(int.Parse(splitdbver[i])<localpart){
 					break;
 				}
 			}

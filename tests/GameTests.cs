@@ -14,7 +14,7 @@ using Xunit;
 // it starts on this machine, and reads what the game printed and shows.
 public class GameTests {
 
-	const int server = 18080, outdated = 18081, uploads = 18082, nothing = 1;
+	const int server = 18080, outdated = 18081, uploads = 18082, longer = 18083, nothing = 1;
 	static readonly StringWriter log = new StringWriter();
 
 	static GameTests() {
@@ -24,6 +24,7 @@ public class GameTests {
 		QuizServer.Start(server, Application.version, questions);
 		QuizServer.Start(outdated, "1.10.0", questions);
 		QuizServer.Start(uploads, Application.version, questions);
+		QuizServer.Start(longer, Application.version + ".1", questions);
 		Console.SetOut(log);
 		Host.Register();
 	}
@@ -31,6 +32,7 @@ public class GameTests {
 	static void Play(string scene, int port = server) {
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
 		Environment.SetEnvironmentVariable("ADS_NO_VIDEO", null);
+		Environment.SetEnvironmentVariable("ADS_SKIP_VIDEO", null);
 		Time.timeScale = 1f;
 		log.GetStringBuilder().Clear();
 		Engine.Load(scene);
@@ -77,6 +79,9 @@ public class GameTests {
 		Assert.Equal(0, Count("OpenURL"));
 		Run("wait 0.3");
 		Assert.Equal(1, Count("OpenURL https://play.google.com/store/apps/details?id=com.SolraVia.selection"));
+		// A server version with a part more than the game's is newer.
+		Play("Start", longer);
+		Assert.Equal("請更新至最新版本", Text("Canvas/Version/Text"));
 	}
 
 	[Fact]
@@ -179,6 +184,12 @@ public class GameTests {
 		var mesh = GameObject.Find("Canvas/FeedbackPage/Mesh").GetComponent<TextMesh>();
 		Assert.Equal("abcd\nefgh\nij", mesh.text);
 		Assert.Equal(new Color(0f, 0f, 0f, 1f), mesh.color);
+		// A skipped video opens the feedback page too.
+		Play("main", uploads);
+		Round();
+		Environment.SetEnvironmentVariable("ADS_SKIP_VIDEO", "1");
+		Run("press Canvas/ButtonA", "wait 0.1");
+		Assert.NotNull(GameObject.Find("Canvas/FeedbackPage"));
 	}
 
 	[Fact]

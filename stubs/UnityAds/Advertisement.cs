@@ -1,5 +1,6 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements), not the ad service: a video is ready unless
-// the environment variable ADS_NO_VIDEO is set; Show prints the video and reports that it finished.
+// the environment variable ADS_NO_VIDEO is set; Show prints the video and reports that it finished,
+// or that the player skipped it where ADS_SKIP_VIDEO is set.
 using System;
 
 namespace UnityEngine.Advertisements {
@@ -17,7 +18,7 @@ namespace UnityEngine.Advertisements {
 
 		public static void Show(string placementId, ShowOptions options) {
 			Debug.Log("video " + placementId + " shown");
-			options.resultCallback(ShowResult.Finished);
+			options.resultCallback(Environment.GetEnvironmentVariable("ADS_SKIP_VIDEO") == null ? ShowResult.Finished : ShowResult.Skipped);
 		}
 	}
 }
