@@ -216,15 +216,15 @@ public class DBController : MonoBehaviour
     /// </summary>
     private void shuffle()  //亂數question列
     {
-        Question tmpList = new Question();
+        Question tmp;
 
         for (int i = 0; i < jlist.Count; i++)
         {
             int randomIndex = UnityEngine.Random.Range(0, jlist.Count);
 
-            tmpList = jlist[i];
+            tmp = jlist[i];
             jlist[i] = jlist[randomIndex];
-            jlist[randomIndex] = tmpList;
+            jlist[randomIndex] = tmp;
         }
 
     }
@@ -447,7 +447,7 @@ public class DBController : MonoBehaviour
         Asker.text = PercentageB.text = PercentageA.text = TopicText.text = Option2Text.text = Option1Text.text = string.Empty;
     }
 
-    #region Respect Video
+    #region Rewarded Video
     public void ShowRewardedAd()                //秀廣告
     {
 

@@ -27,8 +27,8 @@ public class verchk : MonoBehaviour {
 			StartCoroutine(WaitAndPopoutDiscon(10.0f));
 		}else{
 			if(same){
-				JsonData jarr = JsonMapper.ToObject(www.text);
-				splitdbver = jarr["ver"].ToString().Split('.');
+				JsonData jobj = JsonMapper.ToObject(www.text);
+				splitdbver = jobj["ver"].ToString().Split('.');
 				splitlocalver = Application.version.Split('.');
 			}
 			// Loops over the server's parts only; the first differing part decides, so server 1.3
