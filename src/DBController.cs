@@ -178,7 +178,7 @@ public class DBController : MonoBehaviour
             Debug.Log("WaitForRequest OK: " + www.text);
             // Expects an object with a "rows" array; a response without it does not reach the
             // list.
-            JsonData jarr = JsonMapper.ToObject(jstr["rows"].ToJson());
+            JsonData jarr = jstr["rows"];
 
             if (jarr.IsArray)   //將DB的資料拆開來存到jlist一個個question object
             {

@@ -33,8 +33,7 @@ public class StartScene : MonoBehaviour {
 		SEn = GameObject.Find("AudioSource").GetComponent<SEngine>();
 		BGMAS = GameObject.Find("AudioSource/BGM").GetComponent<AudioSource>();
 		LG = GameObject.Find("Canvas/Popout").GetComponent<LeaveGame>();
-		BannerView bannerView;
-		bannerView = new BannerView("YOUR_AD_UNIT_ID", AdSize.SmartBanner, AdPosition.Bottom);
+		BannerView bannerView = new BannerView("YOUR_AD_UNIT_ID", AdSize.SmartBanner, AdPosition.Bottom);
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
         bannerView.Show();
