@@ -11,7 +11,7 @@ public class ParaPeek : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		for(int i=0;i<3;i++){
+		for(int i=0;i<Paras.Length;i++){
 			Paras[i] = GameObject.Find("Canvas/ParaGroup/Paranorm"+i.ToString()).GetComponent<Animator>();
 		}
 	}
@@ -24,7 +24,7 @@ public class ParaPeek : MonoBehaviour {
 		timer += Time.deltaTime;
 		if(timer>totaltime){
 			// The int overload of Random.Range excludes the max, giving 0, 1 or 2.
-			Paras[Random.Range(0,3)].SetTrigger("Peek");
+			Paras[Random.Range(0,Paras.Length)].SetTrigger("Peek");
 			timer = 0.0f;
 		}
 	}

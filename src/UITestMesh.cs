@@ -25,10 +25,10 @@ public class UITestMesh : MonoBehaviour {
 		int iter = (input.text.Length-1)/newlinecharnum;
 		string outstr = input.text;
 		for(int i=0;i<iter;i++){
-			outstr = outstr.Insert((newlinecharnum)*(i+1)+i,"\n");
+			outstr = outstr.Insert(newlinecharnum*(i+1)+i,"\n");
 		}
 		TM.text = outstr;
-		TM.color = new Vector4(0.0f,0.0f,0.0f,1.0f);
+		TM.color = Color.black;
 	}
 
 }

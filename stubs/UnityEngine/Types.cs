@@ -29,17 +29,6 @@ namespace UnityEngine {
 		}
 	}
 
-	public struct Vector4 {
-		public float x, y, z, w;
-
-		public Vector4(float x, float y, float z, float w) {
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = w;
-		}
-	}
-
 	public struct Quaternion {
 		public static Quaternion identity => new Quaternion();
 	}
@@ -54,13 +43,10 @@ namespace UnityEngine {
 			this.a = a;
 		}
 
+		public static Color black => new Color(0f, 0f, 0f, 1f);
 		public static Color red => new Color(1f, 0f, 0f, 1f);
 		public static Color yellow => new Color(1f, 1f, 0f, 1f);
 		public static Color green => new Color(0f, 1f, 0f, 1f);
-
-		public static implicit operator Color(Vector4 v) {
-			return new Color(v.x, v.y, v.z, v.w);
-		}
 
 		public override string ToString() {
 			return $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
