@@ -183,7 +183,7 @@ public class GameTests {
 		Run("type abcdefghij");
 		var mesh = GameObject.Find("Canvas/FeedbackPage/Mesh").GetComponent<TextMesh>();
 		Assert.Equal("abcd\nefgh\nij", mesh.text);
-		Assert.Equal(Color.black, mesh.color);
+		Assert.Equal(new Color(0f, 0f, 0f, 1f), mesh.color);
 		// A skipped video opens the feedback page too.
 		Play("main", uploads);
 		Round();
